@@ -101,7 +101,7 @@ public class SaveLoad {
 		string s = string.Empty;
 		
 		for (int i = 0; i < byte2.Length; i++) {
-			s += System.Convert.ToString(byte2.ToString());
+			s += byte2[i].ToString("x2");
 		}
 		
 		return s.PadLeft(32);
