@@ -376,11 +376,11 @@ public class Infomation : MonoBehaviour {
                     url = links[4];
                 }
                 Application.OpenURL(url);
-                break;
+                return;
 
             case "link2":
                 Application.OpenURL(link[1].text);
-                break;
+                return;
 
             case "FBCloseSending":
             case "FBClose":
