@@ -33,7 +33,7 @@ namespace UnityEngine
 
     public class AndroidJavaObject : IDisposable
     {
-        protected string className;
+        readonly string className;
         object value;
 
         public AndroidJavaObject(string className, params object[] args)
