@@ -119,7 +119,7 @@ public class Main : MonoBehaviour {
 		string name = manager.hamName [manager.level - 1];
 		manager.info.OpenInfomation (0.8f, 0);
 		manager.info.SetOpenHamster ();
-		manager.info.SetText (manager.messageTemplate [2].Replace ("/", name), manager.messageTemplate [0].Replace ("/", name), 300);
+		manager.info.SetText (manager.messageTemplate [2].Replace ("/", name), manager.messageTemplate [0].Replace ("/", name).Replace ("\\n", "\n"), 300);
 	}
 
 	void RestartHamsters () {

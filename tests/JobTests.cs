@@ -119,7 +119,7 @@ public class JobTests : GameTest
         Assert.Equal(5, Find<Main>("Script").levelUpExp);
         Assert.Equal("ham_chcopen_shippo_ssa", Find<SsSprite>("OpenHamster").Animation.name);
         Assert.Equal("ham_ch02_01", Manager.info.colHamMat.mainTexture.name);
-        Assert.Equal("Level up!\\nNew hamster Golden Ham has arrived!", Text("InfoTxt1"));
+        Assert.Equal("Level up!\nNew hamster Golden Ham has arrived!", Text("InfoTxt1"));
 
         Touch("CloseBtn");
         Assert.DoesNotContain(Character.State.pause, States);
