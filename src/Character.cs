@@ -144,6 +144,7 @@ public class Character : MonoBehaviour
 		myTrans.SetZ(-1f);
 		speed = 250f;
 		correctTapCount = 0;
+		strangeBool = false;
 		int num = Random.Range(0, 5);
 		num = (SingleTon<GameManager>.Instance.level < 2)?0:num;
 
@@ -377,7 +378,7 @@ public class Character : MonoBehaviour
                             SetFinishState();
                         }
                     }
-                    else if (myTrans.position.y > startPos.y + 50)
+                    else if (myTrans.position.y < startPos.y + 50)
                     {
 		                if (!hamMotionSound.isPlaying)
 		                {
@@ -403,7 +404,7 @@ public class Character : MonoBehaviour
                     }
                     break;
                 case StrangeState.fear:
-                    if (myTrans.position.y > -holePosY -50)
+                    if (myTrans.position.y > -holePosY -50 && speed >= 0f)
                     {
                         if (stateTime > 3.5f)
                         {

@@ -125,6 +125,11 @@ public class Collection : MonoBehaviour
             case TapState.idle:
                 break;
             case TapState.slide:
+                if (Input.touchCount == 0)
+                {
+                    TouchUp();
+                    break;
+                }
                 Vector3 inputPos = Input.touches[0].position;
                 inputPos = baseDialog.DialogCamera.ScreenToWorldPoint(inputPos);
                 float xx = inputPos.x - currentPosX;

@@ -8,7 +8,7 @@ public class Dialog : MonoBehaviour
 
     void Awake()
     {
-        layerMask = ~LayerMask.NameToLayer("Dialog");
+        layerMask = ~(1 << LayerMask.NameToLayer("Dialog"));
         DialogCamera = GameObject.Find("DialogCamera").camera;
     }
 

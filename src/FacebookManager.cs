@@ -92,7 +92,7 @@ public class FacebookManager : MonoBehaviour {
 
 		bool isSuccess = true;
 
-		if (responseObject.TryGetValue("cancelled", out obj)) {
+		if (responseObject != null && responseObject.TryGetValue("cancelled", out obj)) {
 			if ((bool)obj) {
 				isSuccess = false;
 			}

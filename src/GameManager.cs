@@ -248,7 +248,7 @@ public class GameManager : SingleTon<GameManager> {
 	public void SetHamTypeData(){
 		level = level > 11 ? 12 : level;
 		if (level > 11) {
-			if(hamType.Length == 0){
+			if(hamType.Length < 11){
 				hamType = new int[11];
 			}
 			for(int j = 0; j < hamType.Length; j++){

@@ -162,7 +162,7 @@ public class Infomation : MonoBehaviour {
     // Use this for initialization
     void Start() {
 
-        layerMask = ~LayerMask.NameToLayer("Dialog");
+        layerMask = ~(1 << LayerMask.NameToLayer("Dialog"));
 
         // Sets the dialog camera zoom from the main camera: a size of exactly 600 gives 550, and
         // anything else gives 500.
@@ -240,6 +240,10 @@ public class Infomation : MonoBehaviour {
                     // Each frame the content moves by the finger's change in world x. For example,
                     // dragging from x 0 to x -160 makes move -160. That is past 150, so speed
                     // becomes -100.5 and speedUp heads toward the next page.
+                    if (Input.touchCount == 0) {
+                        TouchUp();
+                        break;
+                    }
                     Vector3 p = Input.touches[0].position;
                     p = dialogCamera.ScreenToWorldPoint(p);
                     float difference = p.x - currentPosX;

@@ -11,7 +11,7 @@ public class Main : MonoBehaviour {
 	private LayerMask layerMask;
 
 	void Start () {
-		layerMask = ~LayerMask.NameToLayer ("Dialog");
+		layerMask = ~(1 << LayerMask.NameToLayer ("Dialog"));
 		dialog = gameObject.AddComponent<Dialog> ();
 
 		for (int i = 0; i < hamsters.Length; i++) {

@@ -101,6 +101,7 @@ public class SoundControl : SingleTon<SoundControl> {
 
 	public void FadeInBGM() {
 		state = State.fadeIn;
+		volume = 0f;
 		bgm.source.volume = 0f;
 	}
 

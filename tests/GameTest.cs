@@ -76,6 +76,13 @@ public abstract class GameTest : IDisposable
         Host.Wait(1);
     }
 
+    /// <summary>The finger goes down on the object, then the touch is lost with no Ended phase.</summary>
+    protected static void TouchLost(string name)
+    {
+        Engine.Frame(new UnityEngine.Touch { position = Host.ScreenPoint(name), phase = TouchPhase.Began });
+        Host.Wait(1);
+    }
+
     protected static void WaitUntil(Func<bool> done, float seconds = 30)
     {
         for (int frame = 0; !done(); frame++)

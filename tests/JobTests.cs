@@ -33,6 +33,7 @@ public class JobTests : GameTest
 
         Host.Drag("BG", -300);
         Host.Wait(1);
+        TouchLost("BG");
         Assert.Equal(new[] { "help_03page", "num3" }, new[] { SpriteOf("InfoPanel"), SpriteOf("LNum_info") });
 
         Touch("Next_info");
@@ -180,6 +181,7 @@ public class JobTests : GameTest
         Assert.Equal("Plain Ham", Text("HamsterName"));
         Host.Drag("SlideArea", -300);
         Host.Wait(1);
+        TouchLost("SlideArea");
         Assert.Equal("？？？", Text("HamsterName"));
 
         Touch("Close_col");
@@ -242,6 +244,11 @@ public class JobTests : GameTest
         Assert.Contains("caption=Look at my hamster Plain Ham! ", Output);
         Assert.Equal("Transfer success", Text("sendingText"));
         Assert.Equal(1, Manager.secretOpen);
+
+        Touch("FBClose");
+        Environment.SetEnvironmentVariable("PHONE_NETWORK", "off");
+        Touch("Facebook_col");
+        Assert.Equal("Transfer failed", Text("sendingText"));
     }
 
     [Fact]

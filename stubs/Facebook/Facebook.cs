@@ -1,7 +1,8 @@
 /*
  * Stand-in for the Facebook SDK: Init calls back at once, Login logs in, and Feed prints the post it
  * would make and answers with the post's id. With FACEBOOK_CANCEL=1 the user cancels: Login fails
- * and Feed answers {"cancelled":true}. MiniJSON's Deserialize hands the parsing on to System.Text.Json.
+ * and Feed answers {"cancelled":true}. With PHONE_NETWORK=off, Feed fails with an error and no text.
+ * MiniJSON's Deserialize hands the parsing on to System.Text.Json; empty text gives null.
  */
 using System;
 using System.Collections.Generic;
@@ -41,6 +42,11 @@ public static class FB
             callback(new FBResult("{\"cancelled\":true}"));
             return;
         }
+        if (!UnityEngine.Phone.Connected)
+        {
+            callback(new FBResult("", "network unreachable"));
+            return;
+        }
         Console.WriteLine($"FB.Feed link={link} name={linkName} caption={linkCaption} description={linkDescription} picture={picture}");
         callback(new FBResult("{\"id\":\"post_" + ++posts + "\"}"));
     }
@@ -51,7 +57,7 @@ namespace Facebook.MiniJSON
     public static class Json
     {
         /// <summary>Objects become Dictionary&lt;string, object&gt;, arrays List&lt;object&gt;, numbers long or double.</summary>
-        public static object Deserialize(string json) => Convert(JsonDocument.Parse(json).RootElement);
+        public static object Deserialize(string json) => string.IsNullOrEmpty(json) ? null : Convert(JsonDocument.Parse(json).RootElement);
 
         static object Convert(JsonElement e)
         {
