@@ -8,11 +8,10 @@ public class Main : MonoBehaviour {
 	private Character[] hamsters = new Character[3];
 	private Character touchHamster;
 	private Dialog dialog;
-	private LayerMask layerMask;
 
 	void Start () {
-		layerMask = ~(1 << LayerMask.NameToLayer ("Dialog"));
 		dialog = gameObject.AddComponent<Dialog> ();
+		dialog.DialogCamera = Camera.main;
 
 		for (int i = 0; i < hamsters.Length; i++) {
 			hamsters [i] = GameObject.Find ("Hamster" + i).GetComponent<Character> ();
@@ -46,8 +45,7 @@ public class Main : MonoBehaviour {
 	}
 
 	void TouchDown (Vector3 touchPt) {
-		Vector2 touchPos = Camera.main.ScreenToWorldPoint (touchPt);
-		RaycastHit2D hit = Physics2D.Raycast (touchPos, Vector2.up, 10f, layerMask);
+		RaycastHit2D hit = dialog.TouchDown (touchPt);
 
 		if (!hit) {
 			SingleTon<SoundControl>.Instance.PlaySE ("floorPush");
