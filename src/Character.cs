@@ -60,7 +60,7 @@ public class Character : MonoBehaviour
     int correctNeedCount;
     int currentTypeNum;
 
-    bool jibtStop;
+    bool jtbtStop;
 
     State currentState;
     StrangeState currentStrange;
@@ -93,7 +93,7 @@ public class Character : MonoBehaviour
         holePosY = 205f;
         correctNeedCount = 3;
         stateTime = 0f;
-        jibtStop = false;
+        jtbtStop = false;
         currentTypeNum = 8;
         exp = (SingleTon<GameManager>.Instance.level<12)?SingleTon<GameManager>.Instance.expData[typeNum]:0;
 
@@ -108,14 +108,14 @@ public class Character : MonoBehaviour
             hamMotionSound.mute = true;
         }else if(myTrans.position.y > holePosY){
             state = State.fall;
-			var num = UnityEngine.Random.Range(1, 6);
-		    mySsSprite.Animation = hamAnim[num];
+			var animIndex = Random.Range(1, 6);
+		    mySsSprite.Animation = hamAnim[animIndex];
 		    hamMotionSound.clip = hamClips[0];
 
 			var localPos = myTrans.localPosition;
 			localPos.y = 240f;
 
-			if(num == 3){
+			if(animIndex == 3){
 				localPos.y = 260.4f;
 			}
 			myTrans.localPosition = localPos;
@@ -145,27 +145,27 @@ public class Character : MonoBehaviour
 		speed = 250f;
 		correctTapCount = 0;
 		strangeBool = false;
-		int num = Random.Range(0, 5);
-		num = (SingleTon<GameManager>.Instance.level < 2)?0:num;
+		int strangeChance = Random.Range(0, 5);
+		strangeChance = (SingleTon<GameManager>.Instance.level < 2)?0:strangeChance;
 
-		if (num != 0)
+		if (strangeChance != 0)
 		{
 		    state = State.strange;
-		    int num2 = Random.Range(0, STRANGE_TYPE);
+		    int strangeType = Random.Range(0, STRANGE_TYPE);
 
-			if(num2==0 || num2==1){
+			if(strangeType==0 || strangeType==1){
 		        strange = StrangeState.oneStop;
-			}else if(num2==2){
+			}else if(strangeType==2){
 				if(myTrans.position.x > 50f){
 					state = State.walk;
 				}
 
 		        strange = StrangeState.rightCheck;
-		    }else if(num2==3){
+		    }else if(strangeType==3){
 		        strange = StrangeState.feint;   
-		    }else if(num2==4){
+		    }else if(strangeType==4){
 		        strange = StrangeState.fear;
-		    }else if(num2==5){
+		    }else if(strangeType==5){
 				if(myTrans.position.x < -50f){
 					state = State.walk;
 				}
@@ -211,18 +211,17 @@ public class Character : MonoBehaviour
 
 				    SingleTon<SoundControl>.Instance.PlaySE("hamFall");
 
-				    int num = Random.Range(1, hamAnim.Length);
-                    mySsSprite.Animation = hamAnim[num];
+				    int animIndex = Random.Range(1, hamAnim.Length);
+                    mySsSprite.Animation = hamAnim[animIndex];
                     mySsSprite.Pause();
                     mySsSprite.Speed = Random.Range(0.75f, 2f);
-                    int num2 = Random.Range(0, mySsSprite.Animation.EndFrame);
-                    mySsSprite.AnimFrame = num2;
+                    mySsSprite.AnimFrame = Random.Range(0, mySsSprite.Animation.EndFrame);
                     stateTime = 0f; 
 
 					var localPos = myTrans.localPosition;
 					localPos.y = 240f;
 
-					if(num == 3){
+					if(animIndex == 3){
 						localPos.y = 260.4f;
 					}
 					myTrans.localPosition = localPos;
@@ -239,7 +238,7 @@ public class Character : MonoBehaviour
                 {
                     mySsSprite.Play();
                     interval = stateTime + Random.Range(1.5f, 4f);
-                    jibtStop = false;
+                    jtbtStop = false;
                     SingleTon<SoundControl>.Instance.PlaySE("hamJtbt");
                     if (!hamMotionSound.isPlaying)
                     {
@@ -247,18 +246,18 @@ public class Character : MonoBehaviour
                     }
                 }
 
-                if (interval < stateTime && !jibtStop)
+                if (interval < stateTime && !jtbtStop)
                 {
                     mySsSprite.Speed = 0f;
                     interval += Random.Range(0.5f, 2f);
-                    jibtStop = true;
+                    jtbtStop = true;
                     hamMotionSound.Stop();
                 }
-                else if (interval < stateTime && jibtStop)
+                else if (interval < stateTime && jtbtStop)
                 {
                     mySsSprite.Speed = Random.Range(0.75f, 2f);
                     interval += Random.Range(2f, 4);
-                    jibtStop = false;
+                    jtbtStop = false;
                     hamMotionSound.clip = hamClips[0];
                     if (!hamMotionSound.isPlaying)
                     {
@@ -293,7 +292,7 @@ public class Character : MonoBehaviour
 		            mySsSprite.transform.localScale = Vector3.one;  
                     if (nowTapCount >= fallTapCount)
                     {
-						base.transform.SetZ(1f);
+						myTrans.SetZ(1f);
     
                         mySsSprite.Animation = hamAnim[1];
                         hamMotionSound.clip = hamClips[1];
@@ -344,8 +343,8 @@ public class Character : MonoBehaviour
                 case StrangeState.oneStop:
                     if (speed<=0f && stateTime>1f)
                     {
-                        int num = Random.Range(0, 2);
-                        if (num == 0)
+                        int choice = Random.Range(0, 2);
+                        if (choice == 0)
                         {
                             speed = 250f;
 							hamMotionSound.Play();
@@ -395,8 +394,8 @@ public class Character : MonoBehaviour
                         speed = 0f;
                         hamMotionSound.Stop();
                         mySsSprite.Pause();
-                        float num = Mathf.Sin(stateTime * 20f);
-				        myTrans.eulerAngles = Vector3.forward * num;
+                        float angle = Mathf.Sin(stateTime * 20f);
+				        myTrans.eulerAngles = Vector3.forward * angle;
                     }
                     else
                     {
@@ -525,11 +524,11 @@ public class Character : MonoBehaviour
 
 	void SetStrangeBack(){
 		speed = -125f;
-		float num;
+		float direction;
 		if(strange == StrangeState.leftCheck){
-			num = 0.5f;
+			direction = 0.5f;
 		}else{
-			num = -0.5f;
+			direction = -0.5f;
 		}
 
 		if(myTrans.eulerAngles.z > -5f){
@@ -545,12 +544,12 @@ public class Character : MonoBehaviour
 					SetFinishState();
 				}
 			}else{
-				myTrans.Rotate(Vector3.forward * speed * num * 0.25f * Time.deltaTime);
-				myTrans.Translate(Vector3.left * speed * num * Time.deltaTime);
+				myTrans.Rotate(Vector3.forward * speed * direction * 0.25f * Time.deltaTime);
+				myTrans.Translate(Vector3.left * speed * direction * Time.deltaTime);
 			}
 		}else{
-			myTrans.Rotate(Vector3.forward * speed * num * 0.25f * Time.deltaTime);
-			myTrans.Translate(Vector3.left * speed * num * Time.deltaTime);
+			myTrans.Rotate(Vector3.forward * speed * direction * 0.25f * Time.deltaTime);
+			myTrans.Translate(Vector3.left * speed * direction * Time.deltaTime);
 		}
 		
 	}
@@ -571,7 +570,7 @@ public class Character : MonoBehaviour
 		int level = SingleTon<GameManager>.Instance.level;
 
 		if(level > 2 && SingleTon<GameManager>.Instance.secretOpen > 1){
-			int n = UnityEngine.Random.Range(0, level * 2);
+			int n = Random.Range(0, level * 2);
 			if(n == 0){
 				typeNum = 11;
 			}
@@ -635,7 +634,7 @@ public class Character : MonoBehaviour
 
     public bool IsFallingTap()
     {
-		return (nowTapCount > fallTapCount-2)?true:false;
+		return nowTapCount > fallTapCount-2;
     }
 
     public void StopAction(bool isPause = true)
@@ -735,12 +734,12 @@ public class Character : MonoBehaviour
 
 	void SetFinishState(bool isWalk = false){
 		speed = 0f;
-		int num = isWalk?3:2;
+		int choices = isWalk?3:2;
 
-        int finalnum = Random.Range(0, num);
-        if (finalnum == 0){
+        int choice = Random.Range(0, choices);
+        if (choice == 0){
             strange = StrangeState.back;
-        }else if(finalnum == 1){
+        }else if(choice == 1){
 		    strange = StrangeState.fallPass;
         }else{
             SetCorrectWalk();
