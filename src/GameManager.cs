@@ -215,10 +215,7 @@ public class GameManager : SingleTon<GameManager> {
 
 	public string[] ReadCSV( string fileName, int columnsNum ){
 		var csv = Resources.Load("csv/"+fileName) as TextAsset;
-		string csvText = csv.text;
-		List<string> csvLines = new List<string>();
-		string[] _csvLines = csvText.Split('\n');
-		foreach(string s in _csvLines) csvLines.Add(s);
+		List<string> csvLines = new List<string>(csv.text.Split('\n'));
 		
 		int max = 0;
 		for(int i = csvLines.Count; i > 0; i--){
@@ -257,24 +254,22 @@ public class GameManager : SingleTon<GameManager> {
 			return;
 		}
 
-		string fileName = "appear";
-		string[] stats = SingleTon<GameManager>.Instance.ReadCSV (fileName, 1);
-		string[] hamData = stats [level-1].Split (new string[]{ "," }, System.StringSplitOptions.RemoveEmptyEntries);
+		string[] stats = ReadCSV ("appear", 1);
+		string[] levelData = stats [level-1].Split (new string[]{ "," }, System.StringSplitOptions.RemoveEmptyEntries);
 		
-		hamType = new int[hamData.Length - 3];
+		hamType = new int[levelData.Length - 3];
 
 		Main main = GameObject.Find ("Script").GetComponent<Main> ();
-		main.levelUpExp = int.Parse (hamData [1]);
+		main.levelUpExp = int.Parse (levelData [1]);
 
 
-		for (int i = 2; i < hamData.Length - 1; i++) {
-			hamType[i-2] = int.Parse (hamData [i]);
+		for (int i = 2; i < levelData.Length - 1; i++) {
+			hamType[i-2] = int.Parse (levelData [i]);
 		}
 	}
 
 	void SetHamData(){
-		string fileName = "text";
-		string[] hamDatas = ReadCSV (fileName, 20);
+		string[] textRows = ReadCSV ("text", 20);
 
 		string[] hamStates = ReadCSV ("state", 1);
 
@@ -285,12 +280,12 @@ public class GameManager : SingleTon<GameManager> {
 		expData = new int[12];
 
 		for (int i = 0; i < 12; i++) {
-			string[] hamDataStr = hamDatas [i].Split (new char[]{ '$' });
+			string[] hamDataStr = textRows [i].Split (new char[]{ '$' });
 			string[] hamState = hamStates[i].Split (new char[]{ ',' });
 
 			hamName [i] = hamDataStr [1 + language];
 
-			hamDataStr = hamDatas [i + 12].Split (new char[]{ '$' });
+			hamDataStr = textRows [i + 12].Split (new char[]{ '$' });
 			hamData [i] = hamDataStr [1 + language];
 
 			openLevelData[i] = int.Parse(hamState[0]);
@@ -301,13 +296,13 @@ public class GameManager : SingleTon<GameManager> {
 		messageTemplate = new string[5];
 		int[] values = new int[]{ 24, 25, 26, 27, 32};
 		for (int i = 0; i < 5; i++) {
-			string[] hamDataStr = hamDatas [values[i]].Split (new char[]{ '$' });
+			string[] hamDataStr = textRows [values[i]].Split (new char[]{ '$' });
 			messageTemplate[i] = hamDataStr [1 + language];
 		}
 	}
 
 	public void SendLINE(string isLINE){
-		bool background = isLINE == "t" ? true : false;
+		bool background = isLINE == "t";
 
 		SNSManager.SendingLINE (message, background);
 	}
@@ -320,13 +315,9 @@ public class GameManager : SingleTon<GameManager> {
 		AndroidJavaObject context = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = context.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaObject audioManager = activity.Call<AndroidJavaObject> ("getSystemService", "audio");
-		int isNormalSilent = audioManager.Call<int> ("getRingerMode");
-		if (isNormalSilent == 2) {
-			SingleTon<SoundControl>.Instance.SettingSound (true);
-		} else {
-			SingleTon<SoundControl>.Instance.SettingSound (false);
-		}
-		int index = isNormalSilent == 2 ? 0 : 2;
+		int ringerMode = audioManager.Call<int> ("getRingerMode");
+		SingleTon<SoundControl>.Instance.SettingSound (ringerMode == 2);
+		int index = ringerMode == 2 ? 0 : 2;
 
 		settings.buttons [0].sprite [0] = settings.soundBtnSprite [0 + index];
 		settings.buttons [0].sprite [1] = settings.soundBtnSprite [1 + index];
