@@ -14,15 +14,11 @@ public class Button : MonoBehaviour {
     private bool currentIsTap;
 
     void Start() {
-        if (!isTap) {
-            isTap = false;
-        }
-
         currentIsTap = isTap;
 
         myRender = GetComponent<SpriteRenderer>();
 
-        int index = isTap ? (1) : (0);
+        int index = isTap ? 1 : 0;
         myRender.sprite = sprite[index];
     }
 
@@ -30,7 +26,7 @@ public class Button : MonoBehaviour {
         if (currentIsTap != isTap) {
             playButtonSE();
 
-            int index = isTap ? (1) : (0);
+            int index = isTap ? 1 : 0;
             myRender.sprite = sprite[index];
 
             currentIsTap = isTap;

@@ -16,7 +16,7 @@ public class Setting : MonoBehaviour {
     public Button[] buttons = new Button[4];
     public Sprite[] soundBtnSprite = new Sprite[4];
 
-    private Dialog basedialog;
+    private Dialog baseDialog;
 
     private bool isControl;
 
@@ -25,14 +25,14 @@ public class Setting : MonoBehaviour {
     private int tapNum;
 
     void Start() {
-        basedialog = gameObject.AddComponent<Dialog>();
+        baseDialog = gameObject.AddComponent<Dialog>();
 
         // buttonIndex equal to buttons.Length means no button is pressed.
         buttonIndex = buttons.Length;
 
         // Sprites 2 and 3 are used when BGM is not playing, and 0 and 1 when it is.
-        bool bgmPlaying = !SingleTon<SoundControl>.Instance.IsBGMPlaying();
-        int offset = bgmPlaying ? 2 : 0;
+        bool bgmMuted = !SingleTon<SoundControl>.Instance.IsBGMPlaying();
+        int offset = bgmMuted ? 2 : 0;
 
         buttons[0].sprite[0] = soundBtnSprite[0 + offset];
         buttons[0].sprite[1] = soundBtnSprite[1 + offset];
@@ -61,7 +61,7 @@ public class Setting : MonoBehaviour {
 
     private void TouchDown(Vector3 touchPt) {
 
-        RaycastHit2D hit = basedialog.TouchDown(touchPt);
+        RaycastHit2D hit = baseDialog.TouchDown(touchPt);
 
         if (!hit) {
             return;
@@ -90,14 +90,14 @@ public class Setting : MonoBehaviour {
             case 0:
                 // Picks the sprite pair for the state after the toggle, the opposite of what Start
                 // would pick now, and passes the same inverted flag to SettingSound.
-                bool bgmPlaying = !SingleTon<SoundControl>.Instance.IsBGMPlaying();
-                int offset = bgmPlaying ? (0) : (2);
+                bool soundOn = !SingleTon<SoundControl>.Instance.IsBGMPlaying();
+                int offset = soundOn ? 0 : 2;
                 buttons[0].sprite[0] = soundBtnSprite[0 + offset];
                 buttons[0].sprite[1] = soundBtnSprite[1 + offset];
 
                 buttons[0].isTap = !buttons[buttonIndex].isTap;
 
-                SingleTon<SoundControl>.Instance.SettingSound(bgmPlaying);
+                SingleTon<SoundControl>.Instance.SettingSound(soundOn);
 
                 break;
 
@@ -114,7 +114,7 @@ public class Setting : MonoBehaviour {
 
             // Any index past 2 closes the dialog and raises close.
             default:
-                basedialog.CloseDialog(gameObject);
+                baseDialog.CloseDialog(gameObject);
 
                 close();
                 break;
