@@ -34,7 +34,7 @@ public class Collection : MonoBehaviour
     private GameObject question;
     private int buttonIndex = 0;
     private int pageNum = 0;
-    private int currentPagenum = 0;
+    private int currentPageNum = 0;
     private float speed = 0;
     private float move = 0;
     private float currentPosX = 0;
@@ -57,8 +57,8 @@ public class Collection : MonoBehaviour
 
         hamAnim = GameObject.Find("CollectionHamster").GetComponent<SsSprite>();
         slideArea = GameObject.Find("SlideArea");
-        moveItem = slideArea.transform.parent.transform;
-        basePosition = moveItem.transform.localPosition;
+        moveItem = slideArea.transform.parent;
+        basePosition = moveItem.localPosition;
         question = GameObject.Find("Question");
         baseDialog = gameObject.AddComponent<Dialog>();
     }
@@ -74,7 +74,7 @@ public class Collection : MonoBehaviour
 
     void OnApplicationPause(bool pauseStatus)
     {
-        if (pauseStatus != true)
+        if (!pauseStatus)
         {
             SetPanel();
         }
@@ -94,23 +94,23 @@ public class Collection : MonoBehaviour
             }
         }
 
-        if (currentPagenum > 9 || currentPagenum < 2)
+        if (currentPageNum > 9 || currentPageNum < 2)
         {
             if (pageNum == 0)
             {
-                controlButtons[0].transform.gameObject.SetActive(false);
+                controlButtons[0].gameObject.SetActive(false);
             }
             else
             {
-                controlButtons[0].transform.gameObject.SetActive(true);
+                controlButtons[0].gameObject.SetActive(true);
             }
             if (pageNum == 11)
             {
-                controlButtons[2].transform.gameObject.SetActive(false);
+                controlButtons[2].gameObject.SetActive(false);
             }
             else if(pageNum != 0)
             {
-                controlButtons[2].transform.gameObject.SetActive(true);
+                controlButtons[2].gameObject.SetActive(true);
             }
         }
 
@@ -132,9 +132,9 @@ public class Collection : MonoBehaviour
                 }
                 Vector3 inputPos = Input.touches[0].position;
                 inputPos = baseDialog.DialogCamera.ScreenToWorldPoint(inputPos);
-                float xx = inputPos.x - currentPosX;
-                move += xx;
-                moveItem.Translate(xx * Vector3.right);
+                float difference = inputPos.x - currentPosX;
+                move += difference;
+                moveItem.Translate(difference * Vector3.right);
                 currentPosX = inputPos.x;
                 if (move > 150f || move < -150f)
                 {
@@ -233,7 +233,7 @@ public class Collection : MonoBehaviour
             }
             else if (obj == hamAnim.gameObject)
             {
-                if (isOpen == true)
+                if (isOpen)
                 {
                     hamAnim.Animation = colHamAnim[1];
                     tapState = TapState.hamster;
@@ -344,7 +344,7 @@ public class Collection : MonoBehaviour
     {
         hamAnim.Animation = colHamAnim[0];
         radioButton[pageNum].isTap = true;
-        currentPagenum = pageNum;
+        currentPageNum = pageNum;
         question.SetActive(false);
         hamAnim.gameObject.SetActive(true);
         bool isSecretOpen = false;

@@ -154,7 +154,7 @@ public class FacebookManager : MonoBehaviour {
 		}
 		hamAnim.SetActive (isHamAnimShow);
 
-		string objName = sendingClose == false ? "FBClose" : "FBCloseSending";
+		string objName = sendingClose ? "FBCloseSending" : "FBClose";
 		if (closeButton == null) {
 			closeButton = facebookSending.transform.FindChild ("FBClose").gameObject;
 		}

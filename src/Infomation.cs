@@ -152,7 +152,7 @@ public class Infomation : MonoBehaviour {
         cellAnim = GameObject.Find("InfoWaitAnim").transform;
 
         // The parent of BG is what the paging animation slides.
-        moveObj = bg.parent.transform;
+        moveObj = bg.parent;
 
         // Local position the content snaps back to when a slide settles.
         basePosition = Vector3.zero;
@@ -206,7 +206,7 @@ public class Infomation : MonoBehaviour {
 
         SNSButtons[0].transform.parent.gameObject.SetActive(false);
 
-        levelUpHam.transform.gameObject.SetActive(false);
+        levelUpHam.gameObject.SetActive(false);
         bg.localScale = Vector3.one;
 
         closeButton.gameObject.SetActive(true);
@@ -579,7 +579,7 @@ public class Infomation : MonoBehaviour {
 
         levelUpHam.Animation = SsAssetDB.GetAnime("ham_ch" + idNum + "_shippo_ssa");
 
-        levelUpHam.transform.gameObject.SetActive(true);
+        levelUpHam.gameObject.SetActive(true);
     }
 
     /// <summary>
@@ -604,7 +604,7 @@ public class Infomation : MonoBehaviour {
             bg.localScale = Vector3.one * 0.6f;
             textMesh[0].transform.SetY(2f);
             textMesh[1].transform.SetY(-13.5f);
-            SNSButtons[0].transform.parent.transform.SetY(-150);
+            SNSButtons[0].transform.parent.SetY(-150);
             closeButton.transform.SetY(-210);
         } else if (size >= 1f) {
             bg.localScale = Vector3.one;
@@ -614,7 +614,7 @@ public class Infomation : MonoBehaviour {
             bg.localScale = Vector3.one * 0.8f;
             textMesh[0].transform.SetY(100f);
             textMesh[1].transform.SetY(-60.63f);
-            SNSButtons[0].transform.parent.transform.SetY(-220);
+            SNSButtons[0].transform.parent.SetY(-220);
             closeButton.transform.SetY(-280);
         }
 
@@ -639,7 +639,7 @@ public class Infomation : MonoBehaviour {
             closeButton.gameObject.SetActive(false);
         }
 
-        levelUpHam.transform.gameObject.SetActive(false);
+        levelUpHam.gameObject.SetActive(false);
 
         switch (type) {
 

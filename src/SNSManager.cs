@@ -155,7 +155,7 @@ public static class SNSManager {
 
 	private static bool IsInstallAppAndroid(string app)
 	{
-		bool is_install = false;
+		bool isInstall = false;
 
 		AndroidJavaObject context = new AndroidJavaClass ("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject> ("currentActivity");
 		AndroidJavaObject packageManager = context.Call<AndroidJavaObject> ("getPackageManager");
@@ -170,20 +170,20 @@ public static class SNSManager {
 				AndroidJavaObject item = appList.Call<AndroidJavaObject> ("get", i);
 				installedAppName = item.Get<string> ("packageName");
 				if (app == installedAppName) {
-					is_install = true;
+					isInstall = true;
 					break;
 				}	
 			}
 		}
 		catch(System.Exception)
 		{
-			is_install = false;
+			isInstall = false;
 		}
 		finally
 		{
 			AndroidJNI.PopLocalFrame(System.IntPtr.Zero);
 		}
 
-		return is_install;
+		return isInstall;
 	}
 }

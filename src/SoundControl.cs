@@ -135,7 +135,7 @@ public class SoundControl : SingleTon<SoundControl> {
 	}
 
 	public bool IsBGMPlaying(){
-		return AudioListener.volume > 0.0f ? true : false;
+		return AudioListener.volume > 0.0f;
 	}
 
 	public void SetSEVolume(bool isPlay){
