@@ -23,7 +23,7 @@ public class Loading : MonoBehaviour
         camera.SetScreenSize(640, 960);
         camera.orthographicSize = size;
 
-        float wScale = (float)Screen.height / (float)Screen.width;
+        float wScale = (float)Screen.height / Screen.width;
         float norScale = 1.7777778f;
         float value = norScale / wScale;
         bg.transform.localScale = new Vector3(value, 1f, 1f);
@@ -111,10 +111,10 @@ public class Loading : MonoBehaviour
 
         //獲得系統語言 
         AndroidJavaClass languageClass = new AndroidJavaClass("java.util.Locale");
-        AndroidJavaObject java = languageClass.CallStatic<AndroidJavaObject>("getDefault");
-        string strCountry = java.Call<string>("getLanguage");
+        AndroidJavaObject defaultLocale = languageClass.CallStatic<AndroidJavaObject>("getDefault");
+        string language = defaultLocale.Call<string>("getLanguage");
 
-        switch (strCountry)
+        switch (language)
         {
             case "ja":
                 lan = 0;
@@ -123,7 +123,7 @@ public class Loading : MonoBehaviour
                 lan = 1;
                 break;
             case "zh":
-                string country = java.Call<string>("getCountry");
+                string country = defaultLocale.Call<string>("getCountry");
 
                 if (country == "CN")
                 {

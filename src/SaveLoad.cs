@@ -42,23 +42,23 @@ public class SaveLoad {
 		PlayerPrefs.SetString(key, value);
 		
 		if (encryption) {
-			SaveData(key, "string", value.ToString());
+			SaveData(key, "string", value);
 		}
 	}
 	
 	public static int GetInt(string key, bool encryption = true) {
 		int value = PlayerPrefs.GetInt(key);
-		return encryption == true && !CheckData(key, "int", value.ToString()) ? 0 : value;
+		return encryption && !CheckData(key, "int", value.ToString()) ? 0 : value;
 	}
 	
 	public static float GetFloat(string key, bool encryption = true) {
 		float value = PlayerPrefs.GetFloat(key);
-		return encryption == true && !CheckData(key, "float", value.ToString()) ? 0 : value;
+		return encryption && !CheckData(key, "float", value.ToString()) ? 0 : value;
 	}
 	
 	public static string GetString(string key, bool encryption = true) {
 		string value = PlayerPrefs.GetString(key);
-		return encryption == true && !CheckData(key, "string", value.ToString()) ? string.Empty : value;
+		return encryption && !CheckData(key, "string", value) ? string.Empty : value;
 	}
 	
 	public static void SaveData(string key, string type, string value) {
@@ -66,14 +66,14 @@ public class SaveLoad {
 			SaveLoad.Start();
 		}
 		
-		int ranInt = Random.Range(0, keys.Length);
-		string selectedKey = keys[ranInt];
+		int keyIndex = Random.Range(0, keys.Length);
+		string selectedKey = keys[keyIndex];
 		
 		string s = types[type].ToString();
 		string hashStr = SaveLoad.Md5(s + value + selectedKey);
 		
 		PlayerPrefs.SetString(key + "ch", hashStr);
-		PlayerPrefs.SetInt(key + "cn", ranInt);
+		PlayerPrefs.SetInt(key + "cn", keyIndex);
 	}
 	
 	public static bool CheckData(string key, string type, string value) {
@@ -92,16 +92,16 @@ public class SaveLoad {
 	}
 	
 	public static string Md5(string value) {		
-		byte[] byte1 = Encoding.UTF8.GetBytes(value);
+		byte[] bytes = Encoding.UTF8.GetBytes(value);
 		
 		MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
 		
-		byte[] byte2 = md5.ComputeHash(byte1);
+		byte[] hash = md5.ComputeHash(bytes);
 		
 		string s = string.Empty;
 		
-		for (int i = 0; i < byte2.Length; i++) {
-			s += byte2[i].ToString("x2");
+		for (int i = 0; i < hash.Length; i++) {
+			s += hash[i].ToString("x2");
 		}
 		
 		return s.PadLeft(32);
